@@ -1,4 +1,5 @@
 using EvviRel.FileManagement.Files;
+using EvviRel.FileManagement.Files.Dtos;
 using AutoMapper;
 
 namespace EvviRel.FileManagement;

@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace EvviRel.FileManagement;
+
+public class FileManagementApplicationContractsModule : AbpModule
+{
+}

@@ -1,0 +1,5 @@
+namespace EvviRel.FileManagement.Files.Services;
+
+public interface IFilesAppService
+{
+}

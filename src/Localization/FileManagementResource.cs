@@ -1,0 +1,5 @@
+namespace EvviRel.FileManagement.Localization;
+
+public class FileManagementResource
+{
+}
