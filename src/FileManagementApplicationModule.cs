@@ -55,28 +55,26 @@ public class FileManagementApplicationModule : AbpModule
             {
                 options.Containers.Configure("AWS", container =>
                 {
-                    container.UseAws(Aws =>
+                    container.UseAws(aws =>
                     {
-                        Aws.ContainerName = awsBlobStorageConfig.GetValue<string>("ContainerName");
-                        Aws.AccessKeyId = awsBlobStorageConfig.GetValue<string>("AccessKeyId");
-                        Aws.SecretAccessKey = awsBlobStorageConfig.GetValue<string>("SecretAccessKey");
-                        Aws.UseCredentials = awsBlobStorageConfig.GetValue<bool>("UseCredentials");
-                        Aws.UseTemporaryCredentials = awsBlobStorageConfig.GetValue<bool>("UseTemporaryCredentials");
-                        Aws.UseTemporaryFederatedCredentials = awsBlobStorageConfig.GetValue<bool>("UseTemporaryFederatedCredentials");
-                        Aws.ProfileName = awsBlobStorageConfig.GetValue<string>("ProfileName");
-                        Aws.ProfilesLocation = awsBlobStorageConfig.GetValue<string>("ProfilesLocation");
-                        Aws.Region = awsBlobStorageConfig.GetValue<string>("Region");
-                        Aws.Name = awsBlobStorageConfig.GetValue<string>("Name");
-                        Aws.Policy = awsBlobStorageConfig.GetValue<string>("Policy");
+                        aws.ContainerName = awsBlobStorageConfig.GetValue<string>("ContainerName");
+                        aws.AccessKeyId = awsBlobStorageConfig.GetValue<string>("AccessKeyId");
+                        aws.SecretAccessKey = awsBlobStorageConfig.GetValue<string>("SecretAccessKey");
+                        aws.UseCredentials = awsBlobStorageConfig.GetValue<bool>("UseCredentials");
+                        aws.UseTemporaryCredentials = awsBlobStorageConfig.GetValue<bool>("UseTemporaryCredentials");
+                        aws.UseTemporaryFederatedCredentials = awsBlobStorageConfig.GetValue<bool>("UseTemporaryFederatedCredentials");
+                        aws.ProfileName = awsBlobStorageConfig.GetValue<string>("ProfileName");
+                        aws.ProfilesLocation = awsBlobStorageConfig.GetValue<string>("ProfilesLocation");
+                        aws.Region = awsBlobStorageConfig.GetValue<string>("Region");
+                        aws.Name = awsBlobStorageConfig.GetValue<string>("Name");
+                        aws.Policy = awsBlobStorageConfig.GetValue<string>("Policy");
                         // A missing DurationSeconds becomes 0.
-                        Aws.DurationSeconds = awsBlobStorageConfig.GetValue<int>("DurationSeconds");
-                        Aws.CreateContainerIfNotExists = true;
+                        aws.DurationSeconds = awsBlobStorageConfig.GetValue<int>("DurationSeconds");
+                        aws.CreateContainerIfNotExists = true;
                     });
                 });
             });
         }
-
-        #region Repo
 
         context.Services.AddAutoMapperObjectMapper<FileManagementApplicationModule>();
         Configure<AbpAutoMapperOptions>(options =>
@@ -85,7 +83,5 @@ public class FileManagementApplicationModule : AbpModule
             // mapping stops the application early rather than failing at call time.
             options.AddMaps<FileManagementApplicationModule>(validate: true);
         });
-
-        #endregion
     }
 }
