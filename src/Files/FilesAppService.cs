@@ -69,8 +69,8 @@ namespace EvviRel.FileManagement.Files
                 return dictionaryResult;
             }
             var query = await CreateFilteredQueryAsync(new GetFilesListDto() { Ids = ids });
-            var fileDtos = query.ToList();
-            foreach (var file in fileDtos)
+            var files = query.ToList();
+            foreach (var file in files)
             {
                 dictionaryResult.Add(file.Id, file.ContentType);
             }
@@ -85,8 +85,8 @@ namespace EvviRel.FileManagement.Files
                 return dictionaryResult;
             }
             var query = await CreateFilteredQueryAsync(new GetFilesListDto() { Ids = ids });
-            var fileDtos = query.ToList();
-            foreach (var file in fileDtos)
+            var files = query.ToList();
+            foreach (var file in files)
             {
                 dictionaryResult.Add(file.Id, file.OriginalName);
             }
