@@ -13,6 +13,6 @@ public abstract class FileManagementAppService : ApplicationService
         // Derived services resolve localized text from this resource and map objects with this
         // module's profiles.
         LocalizationResource = typeof(FileManagementResource);
-        ObjectMapperContext =  typeof(FileManagementApplicationModule);
+        ObjectMapperContext = typeof(FileManagementApplicationModule);
     }
 }
